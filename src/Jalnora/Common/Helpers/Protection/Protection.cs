@@ -46,6 +46,11 @@ namespace Jalnora.Common.Helpers.Protection
 	public enum KeyFlags : byte
 	{
 		/// <summary>
+		/// No flag set
+		/// </summary>
+		NotSet = 0,
+
+		/// <summary>
 		/// An 'Nominal' LicenseKey does not allow upgrade
 		/// </summary>
 		Nominal = 0x80,

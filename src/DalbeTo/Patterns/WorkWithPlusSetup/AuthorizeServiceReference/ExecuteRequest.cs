@@ -1,0 +1,13 @@
+namespace DalbeTo.Patterns.WorkWithPlusSetup.AuthorizeServiceReference {
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ExecuteRequest", WrapperNamespace="RequestKey", IsWrapped=true)]
+    public partial class ExecuteRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="RequestKey", Order=0)]
+        public string Xmltext;
+    }
+}

@@ -1,0 +1,35 @@
+using System.IO;
+using DalbeTo.Patterns.WorkWithPlusSetup;
+using Xunit;
+
+namespace WorkWithPlusSetup.Tests
+{
+    public class ProgramTests
+    {
+        static int Run(out string error, params string[] args)
+        {
+            TextWriter saved = System.Console.Error;
+            StringWriter err = new StringWriter();
+            System.Console.SetError(err);
+            try
+            {
+                return Program.Main(args);
+            }
+            finally
+            {
+                System.Console.SetError(saved);
+                error = err.ToString();
+            }
+        }
+
+        [Fact]
+        public void WrongCommandLinePrintsTheUsageAndExits2()
+        {
+            string error;
+            Assert.Equal(2, Run(out error));
+            Assert.StartsWith("usage: WorkWithPlusSetup.exe <IDE folder>", error);
+            Assert.Equal(2, Run(out error, "ide", "136"));
+            Assert.StartsWith("usage:", error);
+        }
+    }
+}
