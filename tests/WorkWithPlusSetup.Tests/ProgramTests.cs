@@ -4,6 +4,7 @@ using Xunit;
 
 namespace WorkWithPlusSetup.Tests
 {
+    [Collection("Protection")]
     public class ProgramTests
     {
         static int Run(out string error, params string[] args)
@@ -20,6 +21,14 @@ namespace WorkWithPlusSetup.Tests
                 System.Console.SetError(saved);
                 error = err.ToString();
             }
+        }
+
+        [Fact]
+        public void UnauthorizedProductIsRequestedOnlineAndExits1()
+        {
+            string error;
+            Assert.Equal(1, Run(out error, ProtectionCollection.IdeFolder, "138"));
+            WWPAuthorizationHelperTests.AssertRequestedOnline(138);
         }
 
         [Fact]

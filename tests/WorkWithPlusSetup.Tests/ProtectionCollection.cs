@@ -8,7 +8,8 @@ namespace WorkWithPlusSetup.Tests
     /// <summary>
     /// The tests that load the protection stand-in. Mono keeps a native library once loaded and
     /// AuthorizationHelper.ForceLocal is shared, so they run one at a time. As the setup program
-    /// does, the fixture copies ProtAuth.dll from the IDE folder (the stand-in's stubs/protect/bin).
+    /// does, the fixture copies ProtAuth.dll from the IDE folder (the stand-in's stubs/protect/bin);
+    /// the help viewer is the browser stand-in, stubs/viewer.
     /// </summary>
     [CollectionDefinition("Protection")]
     public class ProtectionCollection : ICollectionFixture<ProtectionCollection.Fixture>
@@ -30,6 +31,7 @@ namespace WorkWithPlusSetup.Tests
             public Fixture()
             {
                 WWPAuthorizationHelper.PrepareForAuthorization(IdeFolder);
+                Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(RepoRoot, "stubs", "viewer"));
             }
         }
     }
