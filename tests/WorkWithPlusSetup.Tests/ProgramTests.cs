@@ -1,5 +1,7 @@
 using System.IO;
+using System.Reflection;
 using DalbeTo.Patterns.WorkWithPlusSetup;
+using DalbeTo.Patterns.WorkWithPlusSetup.Authorization;
 using Xunit;
 
 namespace WorkWithPlusSetup.Tests
@@ -39,6 +41,23 @@ namespace WorkWithPlusSetup.Tests
             Assert.StartsWith("usage: WorkWithPlusSetup.exe <IDE folder>", error);
             Assert.Equal(2, Run(out error, "ide", "136"));
             Assert.StartsWith("usage:", error);
+        }
+
+        [Fact]
+        public void AFailedStepExits3AndNotAsRequestedOnline()
+        {
+            FieldInfo prepared = typeof(WWPAuthorizationHelper).GetField("m_prepared", BindingFlags.NonPublic | BindingFlags.Static);
+            prepared.SetValue(null, false);
+            try
+            {
+                string error;
+                Assert.Equal(3, Run(out error, Path.Combine(ProtectionCollection.IdeFolder, "missing"), "137"));
+                Assert.Contains("ProtAuth.dll", error);
+            }
+            finally
+            {
+                prepared.SetValue(null, true);
+            }
         }
     }
 }

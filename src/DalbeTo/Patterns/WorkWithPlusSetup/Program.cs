@@ -8,7 +8,7 @@ namespace DalbeTo.Patterns.WorkWithPlusSetup
 	{
 		/// <summary>
 		/// WorkWithPlusSetup.exe &lt;IDE folder&gt; [&lt;product id&gt;]: 0 when the product is authorized,
-		/// 1 when authorization was requested online, 2 for a wrong command line.
+		/// 1 when authorization was requested online, 2 for a wrong command line, 3 when a step failed.
 		/// </summary>
 		[STAThread]
 		internal static int Main(string[] args)
@@ -22,18 +22,27 @@ namespace DalbeTo.Patterns.WorkWithPlusSetup
 				return 2;
 			}
 
-			Parameters parameters = new Parameters() { GxPath = args[0] };
-			WWPAuthorizationHelper.PrepareForAuthorization(parameters.GxPath);
-
-			if (WWPAuthorizationHelper.IsAuthorized(productId))
+			try
 			{
-				Console.WriteLine("Product {0} is authorized.", productId);
-				return 0;
-			}
+				Parameters parameters = new Parameters() { GxPath = args[0] };
+				WWPAuthorizationHelper.PrepareForAuthorization(parameters.GxPath);
 
-			Console.WriteLine("Product {0} is not authorized; asking for authorization online.", productId);
-			WWPAuthorizationHelper.AuthorizeOnLine(productId);
-			return 1;
+				if (WWPAuthorizationHelper.IsAuthorized(productId))
+				{
+					Console.WriteLine("Product {0} is authorized.", productId);
+					return 0;
+				}
+
+				Console.WriteLine("Product {0} is not authorized; asking for authorization online.", productId);
+				WWPAuthorizationHelper.AuthorizeOnLine(productId);
+				return 1;
+			}
+			catch (Exception e)
+			{
+				// Mono exits 1 on an unhandled exception, which would read as "requested online".
+				Console.Error.WriteLine(e.Message);
+				return 3;
+			}
 		}
 	}
 }
