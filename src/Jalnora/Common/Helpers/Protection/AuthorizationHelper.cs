@@ -857,7 +857,7 @@ namespace Jalnora.Common.Helpers.Protection
                 return ErrorCode.UNKNOWN_FAIL;
 
             int ret = Uninstall(info, count);
-            if (ret != 0)
+            if (ret != ErrorCode.OK)
                 return ret;
 
             // Produces a GXAuthorize document with a single product that carries its
@@ -866,7 +866,7 @@ namespace Jalnora.Common.Helpers.Protection
                 null,
                 (XmlWriter xtw) => { AddProductToXml(xtw, info, AddProduct.Uninstall); });
 
-            return 0;
+            return ErrorCode.OK;
         }
 
         #endregion
@@ -920,7 +920,7 @@ namespace Jalnora.Common.Helpers.Protection
                 result = RegisterUpgrades2(productList.Count, productList.ToArray(), versionList.ToArray(), licenseIdList.ToArray(), codes);
             else
                 result = RegisterUpgrades1(productList.Count, productList.ToArray(), versionList.ToArray(), codes);
-            if (result == 0)
+            if (result == ErrorCode.OK)
             {
                 // Codes come back comma-separated, in the same order as the input. An empty result
                 // still splits into one empty string, so the first entry gets "". Entries beyond

@@ -60,12 +60,12 @@ namespace Jalnora.Common.Helpers.Protection
 
 		public bool IsExpired
 		{
-			get { return ErrorCode == 10; }
+			get { return ErrorCode == AuthorizationHelper.ErrorCode.E_TIME_RUNOUT; }
 		}
 
 		public bool IsOK
 		{
-			get { return ErrorCode == 0; }
+			get { return ErrorCode == AuthorizationHelper.ErrorCode.OK; }
 		}
 
 		/// <summary>
