@@ -32,9 +32,9 @@ namespace DalbeTo.Patterns.WorkWithPlusSetup.Authorization
 		internal static void  AuthorizeOnLine(byte productId)
 		{
 			WWPAuthorizationHelper helper = new WWPAuthorizationHelper();
-			helper.m_productsToAdd = new List<Jalnora.Common.Helpers.Protection.LicenseInfo>()
+			helper.m_productsToAdd = new List<LicenseInfo>()
 			{
-				new Jalnora.Common.Helpers.Protection.LicenseInfo()
+				new LicenseInfo()
 				{ ProductId = productId, 
 					VersionId = VERSIONID
 				}

@@ -45,8 +45,8 @@ namespace Jalnora.Common.Helpers.Protection
 
         public class RunLevel
         {
-            public const byte Full = (byte)1;
-            public const byte Beta = (byte)3;
+            public const byte Full = 1;
+            public const byte Beta = 3;
         }
 
         public class ErrorCode
@@ -462,13 +462,13 @@ namespace Jalnora.Common.Helpers.Protection
                     licInfo.RemainDays = valor;
                     // RemainDays keeps the raw 65535 even when no limit applies. Use
                     // IsLimitedByDays before showing it.
-                    licInfo.IsLimitedByDays = (valor == NO_DAYS_RESTRICTION) ? false : true;
+                    licInfo.IsLimitedByDays = valor != NO_DAYS_RESTRICTION;
                 }
                 lcValor = xServ.GetAttribute("remindRuns", "");
                 if (Int32.TryParse(lcValor, out valor))
                 {
                     licInfo.RemainRuns = valor;
-                    licInfo.IsLimitedByRuns = (valor == NO_RUNS_RESTRICTION) ? false : true;
+                    licInfo.IsLimitedByRuns = valor != NO_RUNS_RESTRICTION;
                 }
                 lcValor = xServ.GetAttribute("validDays", "");
                 if (Int32.TryParse(lcValor, out valor))
@@ -503,7 +503,7 @@ namespace Jalnora.Common.Helpers.Protection
 
                 lcValor = xServ.GetAttribute("flags", "");
                 if (Int32.TryParse(lcValor, out valor))
-                    licInfo.Flags = (KeyFlags)(byte)valor;
+                    licInfo.Flags = (KeyFlags)valor;
             }
             return list.ToArray();
         }
@@ -932,7 +932,7 @@ namespace Jalnora.Common.Helpers.Protection
                     if (index >= codeArray.Length)
                         break;
 
-                    info.UpgradeCode = codeArray[index++].ToString();
+                    info.UpgradeCode = codeArray[index++];
                 }
             }
 
