@@ -728,7 +728,7 @@ namespace Jalnora.Common.Helpers.Protection
             int hex;
             // -1 means no high nibble is pending. It cannot clash with a real pending value,
             // because hex * 16 is always between 0 and 240.
-            int l = -1;
+            int highNibble = -1;
             foreach (char ch in str)
             {
                 if ((ch >= '0') && (ch <= '9'))
@@ -740,14 +740,14 @@ namespace Jalnora.Common.Helpers.Protection
                 else
                     continue;
 
-                if (l < 0)
+                if (highNibble < 0)
                 {
-                    l = hex * 16;
+                    highNibble = hex * 16;
                 }
                 else
                 {
-                    array.Add((byte)(hex + l));
-                    l = -1;
+                    array.Add((byte)(hex + highNibble));
+                    highNibble = -1;
                 }
             }
             return array.ToArray();
@@ -951,7 +951,7 @@ namespace Jalnora.Common.Helpers.Protection
         /// </summary>
         public static IDictionary<int, int> GetProductOrders()
         {
-            Dictionary<int, int> Rv = new Dictionary<int, int>();
+            Dictionary<int, int> orders = new Dictionary<int, int>();
             string values = GetProductOrders1();
             if (values != null)
             {
@@ -966,7 +966,7 @@ namespace Jalnora.Common.Helpers.Protection
                             key = val;
                             continue;
                         }
-                        Rv[key] = val;
+                        orders[key] = val;
                         key = 0;
                     }
                     else
@@ -976,7 +976,7 @@ namespace Jalnora.Common.Helpers.Protection
                 }
             }
 
-            return Rv;
+            return orders;
         }
 
         /// <summary>
